@@ -306,13 +306,9 @@ public class GooglePlayGamesManager {
         
         if(savedGameClient != null) {
                 savedGameClient.ShowSelectSavedGameUI(user.userName, maxNumToDisplay, newButton, deleteButton, (SelectUIStatus status, ISavedGameMetadata saveGame) => {
-                // Any status other than a selection or a user close reopens the picker.
-                if(status != SelectUIStatus.SavedGameSelected && status != SelectUIStatus.UserClosedUI) {
-                    showSaveDataUI(user, callback);
-                }else {
-                    if(callback != null) {
-                        callback(status, saveGame);
-                    }
+                // Every status, errors included, goes to the caller; the picker is not reopened.
+                if(callback != null) {
+                    callback(status, saveGame);
                 }
             });
         }else {

@@ -23,13 +23,19 @@ namespace GooglePlayGames {
         /// </summary>
         public ISavedGameClient SavedGame { get; private set; }
 
+        /// <summary>
+        /// Only tests set this false, to stand for a lost connection: the saved-game picker then answers
+        /// TimeoutError.
+        /// </summary>
+        public bool Online { get; set; } = true;
+
         public ILocalUser localUser {
             get { return user; }
         }
 
         private PlayGamesPlatform(PlayGamesClientConfiguration configuration) {
             if(configuration.savedGamesEnabled) {
-                SavedGame = new MemorySavedGameClient();
+                SavedGame = new MemorySavedGameClient(this);
             }
         }
 
@@ -104,6 +110,11 @@ namespace GooglePlayGames {
         /// </summary>
         private class MemorySavedGameClient : ISavedGameClient {
             private readonly List<Slot> slots = new List<Slot>();
+            private readonly PlayGamesPlatform platform;
+
+            public MemorySavedGameClient(PlayGamesPlatform platform) {
+                this.platform = platform;
+            }
 
             public void OpenWithAutomaticConflictResolution(string saveName, DataSource source, ConflictResolutionStrategy strategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback) {
                 Slot slot = slots.Find(s => s.name == saveName);
@@ -129,7 +140,9 @@ namespace GooglePlayGames {
                     Console.WriteLine("save " + slot.name + ": " + slot.data.Length + " bytes");
                 }
                 // The stand-in's player picks the first slot, or closes the picker when there is none.
-                if(slots.Count > 0) {
+                if(!platform.Online) {
+                    callback(SelectUIStatus.TimeoutError, null);
+                }else if(slots.Count > 0) {
                     callback(SelectUIStatus.SavedGameSelected, slots[0]);
                 }else {
                     callback(SelectUIStatus.UserClosedUI, null);
@@ -194,7 +207,8 @@ namespace GooglePlayGames.BasicApi.SavedGame {
 
     public enum SelectUIStatus {
         SavedGameSelected,
-        UserClosedUI
+        UserClosedUI,
+        TimeoutError
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using GooglePlayGames;
 using Xunit;
 
 /// <summary>
@@ -116,6 +117,10 @@ public class ManagerTests {
         GooglePlayGamesManager manager = signedIn();
         manager.CloudSave("text");
         Assert.Contains("game_save_name", written(manager.ShowSaveDataUI));
+
+        // A picker error is handed back once instead of reopening the picker.
+        PlayGamesPlatform.Instance.Online = false;
+        Assert.Equal("Player\nsave game_save_name: 4 bytes\n", written(manager.ShowSaveDataUI).Replace("\r", ""));
     }
 
     [Fact]
